@@ -122,9 +122,11 @@ public class GameTests {
     }
 
     [Fact]
-    public void StayingInAWallFinishesItOnce() {
-        Scene0.player.transform.position = new Vector3(0, 0, 0);
-        Run(2);
+    public void AWallFinishesOnceWhateverTheRabbitDoesInIt() {
+        foreach (var x in new[] { 0f, -3f, 0f }) {
+            Scene0.player.transform.position = new Vector3(x, 0, 0);
+            Run(0.5f);
+        }
         Assert.Equal("1", Scene0.levelGenerator.levelLabel.text);
     }
 
