@@ -6,8 +6,8 @@ public class Message {
     public HashSet<ISubscriber> subscribers { get; private set; }
 
     /// <summary>
-    /// SendAll refreshes this reference only after a change; after Clear it becomes null and sends
-    /// go nowhere.
+    /// SendAll refreshes this copy only after a change, so a subscriber may join or leave during a
+    /// send; after Clear it becomes null and sends go nowhere.
     /// </summary>
     private HashSet<ISubscriber> _subscribersCopy;
     private bool _dirty;
@@ -51,7 +51,7 @@ public class Message {
     /// </summary>
     protected void SendAll(Action<ISubscriber> sender) {
         if (_dirty) {
-            _subscribersCopy = subscribers;
+            _subscribersCopy = subscribers == null ? null : new HashSet<ISubscriber>(subscribers);
             _dirty = false;
         }
 

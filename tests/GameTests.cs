@@ -262,6 +262,15 @@ public class GameTests {
         GameMessenger.Get<MessageGameOver>().Send();
         Assert.Equal(1, subscriber.count);
 
+        // Subscribers that join or leave from a callback: a send goes to the set it began with.
+        var joining = new Subscriber { leave = true };
+        var host = new Subscriber { join = joining };
+        GameMessenger.Subscribe<MessageGameOver>(host);
+        GameMessenger.Get<MessageGameOver>().Send();
+        GameMessenger.Get<MessageGameOver>().Send();
+        Assert.Equal(1, joining.count);
+        GameMessenger.Unsubscribe<MessageGameOver>(host);
+
         UnityEngine.Object.Destroy(Scene0.player.gameObject);
         Assert.Null(GameMessenger.Get<MessageGameOver>().subscribers);
         GameMessenger.Get<MessageGameOver>().Send();
@@ -280,9 +289,16 @@ public class GameTests {
 
     private class Subscriber : MessageGameOver.ISubscriber {
         public int count;
+        public Subscriber join;
+        public bool leave;
 
         public void OnGameOver() {
             ++count;
+            if (join != null) {
+                GameMessenger.Subscribe<MessageGameOver>(join);
+            } else if (leave) {
+                GameMessenger.Unsubscribe<MessageGameOver>(this);
+            }
         }
     }
 }
