@@ -98,8 +98,8 @@ public class Level : MonoBehaviour {
     }
 
     private void OnTriggerEnter2D(Collider2D collider) {
-        var go = collider.GetComponent<Player>();
-        if (go != null) {
+        var player = collider.GetComponent<Player>();
+        if (player != null) {
             // Disabled so one pass sends a single finish message; Init enables it again for reuse.
             _collider.enabled = false;
             GameMessenger.Get<MessageLevelFinish>().Send(this);
