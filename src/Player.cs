@@ -29,9 +29,8 @@ public class Player : MonoBehaviour, Message.ISubscriber, MessageGameOver.ISubsc
     }
 
     private void FixedUpdate() {
-        var xSpeed = rigid.velocity;
         // Speed is capped at maxSpeed on every physics step, whatever gravity is set to.
-        if (xSpeed.magnitude > maxSpeed) {
+        if (rigid.velocity.magnitude > maxSpeed) {
             rigid.velocity = rigid.velocity.normalized * maxSpeed;
         }
     }
@@ -43,8 +42,7 @@ public class Player : MonoBehaviour, Message.ISubscriber, MessageGameOver.ISubsc
 
         var forward = Vector2.zero;
 
-        var acceler = Input.acceleration;
-        forward.x = acceler.x;
+        forward.x = Input.acceleration.x;
         forward.y = Input.acceleration.y;
 
         // Steering rewrites the global 2D gravity, which affects every Rigidbody2D. Normalizing
