@@ -46,16 +46,16 @@ public class FinishPlate : MonoBehaviour {
             // Reloads whatever the ad result is: finished, skipped or failed.
             UAds.ShowVideo("rewardedVideo", (ShowResult result) =>
             {
-                ReLoad();
+                Reload();
             }
             );
         }
         else {
-            ReLoad();
+            Reload();
         }
     }
 
-    private void ReLoad() {
+    private void Reload() {
         restartButton.transform.parent.gameObject.SetActive(false);
 
         SceneManager.LoadScene(0);
