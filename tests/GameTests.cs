@@ -296,7 +296,8 @@ public class GameTests {
             ++count;
             if (join != null) {
                 GameMessenger.Subscribe<MessageGameOver>(join);
-            } else if (leave) {
+            }
+            else if (leave) {
                 GameMessenger.Unsubscribe<MessageGameOver>(this);
             }
         }
